@@ -63,7 +63,7 @@ public class DifficultData
         /// <returns>Кол-во рядов с кубами врагами.</returns>
         public int GetCountEnemyRow()
         {
-            int i_MaxChance = Chance0 + Chance1 + Chance2 + Chance3 + Chance4 + Chance5;
+            int i_MaxChance = Random.Range(1, Chance0 + Chance1 + Chance2 + Chance3 + Chance4 + Chance5 + 1);
 
             if (Chance0 > 0)
             {

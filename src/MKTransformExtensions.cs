@@ -21,7 +21,7 @@ public static class MKTransformExtensions
         return null;
     }
 
-    public static void RemoveAllChild(Transform i_Transform)
+    public static void RemoveAllChild(this Transform i_Transform)
     {
         if (!Application.isPlaying)
         {

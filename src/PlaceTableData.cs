@@ -153,7 +153,7 @@ public class PlaceTableData
                             i_MaxPlaceInfoData = i_PlaceInfoData;
                         }
                         else
-                            if (i_PlaceInfoData.Snake.transform.position.z > i_MaxPlaceInfoData.Snake.transform.position.z)
+                            if (i_PlaceInfoData.DiePlace == i_MaxPlaceInfoData.DiePlace && i_PlaceInfoData.Snake.transform.position.z > i_MaxPlaceInfoData.Snake.transform.position.z)
                         {
                             i_MaxPlaceInfoData = i_PlaceInfoData;
                         }

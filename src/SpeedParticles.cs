@@ -44,13 +44,13 @@ public class SpeedParticles : MonoBehaviour
         {
             // Particle modules wrap the system, so the curve is read, changed and assigned back.
             var emissionRateOverTime = m_EmissionModule.rateOverTime;
-            // Emission is scaled by StartSpeedKof: a rate of 20 with a factor of 2 gives 40.
-            emissionRateOverTime.constant = m_OriginRateOverTime * StartSpeedKof;
+            // Emission is scaled by RateOverTimeKof: a rate of 20 with a factor of 2 gives 40.
+            emissionRateOverTime.constant = m_OriginRateOverTime * RateOverTimeKof;
             m_EmissionModule.rateOverTime = emissionRateOverTime;
             var startSpeed = m_MainModule.startSpeed;
-            // Start speed is scaled by RateOverTimeKof.
-            startSpeed.constantMin = m_StartSpeedMin * RateOverTimeKof;
-            startSpeed.constantMax = m_StartSpeedMax * RateOverTimeKof;
+            // Start speed is scaled by StartSpeedKof.
+            startSpeed.constantMin = m_StartSpeedMin * StartSpeedKof;
+            startSpeed.constantMax = m_StartSpeedMax * StartSpeedKof;
             m_MainModule.startSpeed = startSpeed;
         }
     }
