@@ -92,12 +92,18 @@ namespace UnityEngine
         static void step()
         {
             Time.Advance();
-            foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
+            // Objects that a Start makes get their Start in the same frame.
+            for (int started = -1; started != 0;)
             {
-                if (!behaviour.m_IsStarted && behaviour.m_IsAwoken && behaviour.IsRunning)
+                started = 0;
+                foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
                 {
-                    behaviour.m_IsStarted = true;
-                    Messages.Send(behaviour, "Start");
+                    if (!behaviour.m_IsStarted && behaviour.m_IsAwoken && behaviour.IsRunning)
+                    {
+                        behaviour.m_IsStarted = true;
+                        started++;
+                        Messages.Send(behaviour, "Start");
+                    }
                 }
             }
             sendToStarted("FixedUpdate");
