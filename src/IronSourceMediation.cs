@@ -11,7 +11,7 @@ public class IronSourceMediation
 
     public string Name { get { return "IronSourceRewardVideo"; } }
 
-    void Init()
+    public void Init()
     {
         IronSourceConfig.Instance.setClientSideCallbacks(true);
         //Valid option for Debug
