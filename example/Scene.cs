@@ -27,7 +27,7 @@ public static class Scene
         enemyPrefab.VelocityX = 6f;
         BoxCollider sensor = add<BoxCollider>(enemyPrefab.gameObject);
         sensor.center = new Vector3(0f, 0f, 4f);
-        sensor.size = new Vector3(1.2f, 2f, 6f);
+        sensor.size = new Vector3(20f, 2f, 6f);
 
         GameObject box = meshObject("Box", prefabs, Vector3.zero);
         box.tag = "Enemy";

@@ -30,7 +30,8 @@ public static class Play
             grid.enabled = false;
             foreach (EnemySnake enemy in Object.FindObjectsOfType<EnemySnake>())
             {
-                enemy.gameObject.SetActive(false);
+                // The snake's parent holds its balls too.
+                enemy.transform.parent.gameObject.SetActive(false);
             }
             MKTransformExtensions.RemoveAllChild(grid.transform);
             Engine.Step();

@@ -40,9 +40,29 @@ namespace Heyzap
         internal static void Reset()
         {
             s_NetworkListener = null;
-            HZInterstitialAd.Reset();
-            HZIncentivizedAd.Reset();
-            HZBannerAd.SetDisplayListener(null);
+            HZInterstitialAd.s_Unit = new AdUnit();
+            HZIncentivizedAd.s_Unit = new AdUnit();
+            HZBannerAd.s_Listener = null;
+        }
+    }
+
+    /// <summary>
+    /// What an ad unit holds: whether an ad is loaded, and who hears of it.
+    /// </summary>
+    internal class AdUnit
+    {
+        internal bool IsAvailable;
+        internal System.Action<string, string> Listener;
+
+        internal void Fetch()
+        {
+            IsAvailable = true;
+            Report("available");
+        }
+
+        internal void Report(string i_State)
+        {
+            Listener?.Invoke(i_State, string.Empty);
         }
     }
 
@@ -50,35 +70,27 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string i_State, string i_Tag);
 
-        static bool s_IsAvailable;
-        static AdDisplayListener s_Listener;
+        internal static AdUnit s_Unit = new AdUnit();
 
         public static void SetDisplayListener(AdDisplayListener i_Listener)
         {
-            s_Listener = i_Listener;
+            s_Unit.Listener = i_Listener == null ? null : i_Listener.Invoke;
         }
 
         public static void Fetch()
         {
-            s_IsAvailable = true;
-            s_Listener?.Invoke("available", string.Empty);
+            s_Unit.Fetch();
         }
 
         public static bool IsAvailable()
         {
-            return s_IsAvailable;
+            return s_Unit.IsAvailable;
         }
 
         public static void Show()
         {
             HeyzapAds.ReportShow();
-            s_Listener?.Invoke("show", string.Empty);
-        }
-
-        internal static void Reset()
-        {
-            s_IsAvailable = false;
-            s_Listener = null;
+            s_Unit.Report("show");
         }
     }
 
@@ -86,37 +98,29 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string i_State, string i_Tag);
 
-        static bool s_IsAvailable;
-        static AdDisplayListener s_Listener;
+        internal static AdUnit s_Unit = new AdUnit();
 
         public static void SetDisplayListener(AdDisplayListener i_Listener)
         {
-            s_Listener = i_Listener;
+            s_Unit.Listener = i_Listener == null ? null : i_Listener.Invoke;
         }
 
         public static void Fetch()
         {
-            s_IsAvailable = true;
-            s_Listener?.Invoke("available", string.Empty);
+            s_Unit.Fetch();
         }
 
         public static bool IsAvailable()
         {
-            return s_IsAvailable;
+            return s_Unit.IsAvailable;
         }
 
         public static void Show()
         {
-            s_IsAvailable = false;
+            s_Unit.IsAvailable = false;
             HeyzapAds.ReportShow();
-            s_Listener?.Invoke("show", string.Empty);
-            s_Listener?.Invoke("incentivized_result_complete", string.Empty);
-        }
-
-        internal static void Reset()
-        {
-            s_IsAvailable = false;
-            s_Listener = null;
+            s_Unit.Report("show");
+            s_Unit.Report("incentivized_result_complete");
         }
     }
 
@@ -131,7 +135,7 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string i_State, string i_Tag);
 
-        static AdDisplayListener s_Listener;
+        internal static AdDisplayListener s_Listener;
 
         public static void SetDisplayListener(AdDisplayListener i_Listener)
         {
