@@ -13,11 +13,8 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
         OutBack,
     }
 
@@ -201,10 +198,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InQuad:
-                    return t * t;
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.OutBack:
                     const float s = 1.70158f;
                     return 1f + (s + 1f) * (t - 1f) * (t - 1f) * (t - 1f) + s * (t - 1f) * (t - 1f);

@@ -40,87 +40,62 @@ namespace Heyzap
         internal static void Reset()
         {
             s_NetworkListener = null;
-            HZInterstitialAd.s_Unit = new AdUnit();
-            HZIncentivizedAd.s_Unit = new AdUnit();
+            HZInterstitialAd.Reset();
+            HZIncentivizedAd.Reset();
             HZBannerAd.s_Listener = null;
         }
     }
 
     /// <summary>
-    /// What an ad unit holds: whether an ad is loaded, and who hears of it.
+    /// An ad unit: whether an ad is loaded, and who hears of it.
     /// </summary>
-    internal class AdUnit
-    {
-        internal bool IsAvailable;
-        internal System.Action<string, string> Listener;
-
-        internal void Fetch()
-        {
-            IsAvailable = true;
-            Report("available");
-        }
-
-        internal void Report(string i_State)
-        {
-            Listener?.Invoke(i_State, string.Empty);
-        }
-    }
-
-    public class HZInterstitialAd
+    public class HZAdUnit<T>
     {
         public delegate void AdDisplayListener(string i_State, string i_Tag);
 
-        internal static AdUnit s_Unit = new AdUnit();
+        internal static bool s_IsAvailable;
+        internal static AdDisplayListener s_Listener;
 
         public static void SetDisplayListener(AdDisplayListener i_Listener)
         {
-            s_Unit.Listener = i_Listener == null ? null : i_Listener.Invoke;
+            s_Listener = i_Listener;
         }
 
         public static void Fetch()
         {
-            s_Unit.Fetch();
+            s_IsAvailable = true;
+            s_Listener?.Invoke("available", string.Empty);
         }
 
         public static bool IsAvailable()
         {
-            return s_Unit.IsAvailable;
+            return s_IsAvailable;
         }
 
         public static void Show()
         {
             HeyzapAds.ReportShow();
-            s_Unit.Report("show");
+            s_Listener?.Invoke("show", string.Empty);
+        }
+
+        internal static void Reset()
+        {
+            s_IsAvailable = false;
+            s_Listener = null;
         }
     }
 
-    public class HZIncentivizedAd
+    public class HZInterstitialAd : HZAdUnit<HZInterstitialAd>
     {
-        public delegate void AdDisplayListener(string i_State, string i_Tag);
+    }
 
-        internal static AdUnit s_Unit = new AdUnit();
-
-        public static void SetDisplayListener(AdDisplayListener i_Listener)
+    public class HZIncentivizedAd : HZAdUnit<HZIncentivizedAd>
+    {
+        public static new void Show()
         {
-            s_Unit.Listener = i_Listener == null ? null : i_Listener.Invoke;
-        }
-
-        public static void Fetch()
-        {
-            s_Unit.Fetch();
-        }
-
-        public static bool IsAvailable()
-        {
-            return s_Unit.IsAvailable;
-        }
-
-        public static void Show()
-        {
-            s_Unit.IsAvailable = false;
-            HeyzapAds.ReportShow();
-            s_Unit.Report("show");
-            s_Unit.Report("incentivized_result_complete");
+            s_IsAvailable = false;
+            HZAdUnit<HZIncentivizedAd>.Show();
+            s_Listener?.Invoke("incentivized_result_complete", string.Empty);
         }
     }
 

@@ -24,12 +24,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 i_V) { return new Vector2(i_V.x, i_V.y); }
         public static implicit operator Vector3(Vector2 i_V) { return new Vector3(i_V.x, i_V.y, 0f); }
 
-        public static Vector2 Lerp(Vector2 i_A, Vector2 i_B, float i_T)
-        {
-            i_T = Mathf.Clamp01(i_T);
-            return new Vector2(i_A.x + (i_B.x - i_A.x) * i_T, i_A.y + (i_B.y - i_A.y) * i_T);
-        }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y);

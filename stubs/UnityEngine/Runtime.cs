@@ -2,7 +2,6 @@
 // and the inspector attributes. Setters marked host-only are for the host and the tests.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 
@@ -97,7 +96,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
     }
 
     public static class Application
@@ -161,22 +159,12 @@ namespace UnityEngine
             return s_Values.TryGetValue(i_Key, out JsonElement value) && value.ValueKind == JsonValueKind.Number ? value.GetInt32() : i_Default;
         }
 
-        public static float GetFloat(string i_Key, float i_Default = 0f)
-        {
-            return s_Values.TryGetValue(i_Key, out JsonElement value) && value.ValueKind == JsonValueKind.Number ? value.GetSingle() : i_Default;
-        }
-
         public static string GetString(string i_Key, string i_Default = "")
         {
             return s_Values.TryGetValue(i_Key, out JsonElement value) && value.ValueKind == JsonValueKind.String ? value.GetString() : i_Default;
         }
 
         public static void SetInt(string i_Key, int i_Value)
-        {
-            s_Values[i_Key] = JsonSerializer.SerializeToElement(i_Value);
-        }
-
-        public static void SetFloat(string i_Key, float i_Value)
         {
             s_Values[i_Key] = JsonSerializer.SerializeToElement(i_Value);
         }
@@ -189,11 +177,6 @@ namespace UnityEngine
         public static bool HasKey(string i_Key)
         {
             return s_Values.ContainsKey(i_Key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_Values.Clear();
         }
 
         /// <summary>
