@@ -62,9 +62,15 @@ public static class Program
                 break;
             case "click":
                 GameObject target = GameObject.Find(i_Words[1]);
+                CanvasBase menu = target != null ? target.GetComponent<CanvasBase>() : null;
                 if (target == null)
                 {
                     Console.WriteLine("no active object named " + i_Words[1]);
+                }
+                else if (menu != null && !menu.Root.activeSelf)
+                {
+                    // A menu's buttons lie under its Root: they can be pressed only while it shows.
+                    Console.WriteLine(i_Words[1] + " is not shown");
                 }
                 else
                 {
