@@ -18,9 +18,7 @@ public static class Program
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         Application.isEditor = Array.IndexOf(i_Args, "--editor") >= 0;
         PlayerPrefs.Load(k_PlayerPrefsFile);
-        Engine.RegisterScene(0, Scene.Build);
-        Engine.LoadScene(0);
-        Engine.Step();
+        Launch();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -38,6 +36,18 @@ public static class Program
             PlayerPrefs.Save();
         }
         PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// Loads scene 0 and the AdsMediationManager that the first scene holds (kept across loads, so made
+    /// once a run, through Managers), then runs one frame.
+    /// </summary>
+    public static void Launch()
+    {
+        Engine.RegisterScene(0, Scene.Build);
+        Engine.LoadScene(0);
+        _ = LorvaTor.Singleton<LorvaTor.Managers>.Instance.Global.Ads;
+        Engine.Step();
     }
 
     static void run(string[] i_Words)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Heyzap;
 using LorvaTor;
 using Sirenix.Utilities;
@@ -183,7 +184,7 @@ public class LorvaTorTests
     }
 
     [Fact]
-    public void AdsMediationStartsOnAttachShowsTheBannerAndLaunchInterstitialAndFallsBackForVideos()
+    public void AdsMediationStartsOnceAtLaunchShowsTheBannerAndLaunchInterstitialAndFallsBackForVideos()
     {
         Play.NewApp();
         GameObject idleObject = new GameObject("IdleAds");
@@ -193,23 +194,28 @@ public class LorvaTorTests
         idle.ShowRewardVideo(rewards.Add);
         Assert.Contains("[analytics] Ads-NoFill | HeyZap + UnityAds RewardVideo NoFill", Play.Log());
 
+        // The host's launch starts the mediation once; the banner comes 1.5 s later, the launch
+        // interstitial when Heyzap has loaded one, and only that once.
+        Play.Start();
+        Assert.Single(Regex.Matches(Play.Log(), "AdsMediation Initialization"));
         AdsMediationManager ads = Singleton<Managers>.Instance.Global.Ads;
-        Assert.Contains("AdsMediation Initialization...", Play.Log());
         ads.InitMediation();
         Assert.Contains("already initialized", Play.Log());
-
         List<bool> banner = new List<bool>();
         ads.OnBannerStateChange["test"] = banner.Add;
         Play.Frames(85);
-        HZInterstitialAd.Fetch();
         Assert.False(ads.IsBannerVisible);
         Play.Frames(10);
         Assert.True(ads.IsBannerVisible);
+        Play.Seconds(1.3f);
         Assert.DoesNotContain("HeyZap-Interstitial", Play.Log());
-        HZInterstitialAd.Fetch();
+        Play.Seconds(0.2f);
         Assert.Contains("[analytics] Ads | HeyZap-Interstitial", Play.Log());
         HZInterstitialAd.Fetch();
-        Assert.DoesNotContain("HeyZap-Interstitial", Play.Log());
+        Play.Seconds(3f);
+        string log = Play.Log();
+        Assert.Contains("Ad: Interstitial is available", log);
+        Assert.DoesNotContain("HeyZap-Interstitial", log);
         ads.ShowInterstitial();
         Assert.Contains("[analytics] Ads | HeyZap-Interstitial", Play.Log());
 
@@ -236,14 +242,10 @@ public class LorvaTorTests
         Application.isEditor = true;
         ads.ShowRewardVideo(rewards.Add);
         Assert.Equal("None", rewards[2]);
-        idle.DebugButtons = new GameObject("DebugButtons");
-        idle.DebugButtons.SetActive(false);
-        for (int i = 0; i < 5; i++)
-        {
-            Assert.False(idle.DebugButtons.activeSelf);
-            idle.ShowTestSuiteDebugClick();
-        }
-        Assert.True(idle.DebugButtons.activeSelf);
+        ads.DebugButtons = new GameObject("DebugButtons");
+        ads.DebugButtons.SetActive(false);
+        ads.ShowTestSuiteDebugClick();
+        Assert.True(ads.DebugButtons.activeSelf);
     }
 
     [Fact]
@@ -332,6 +334,7 @@ public class LorvaTorTests
         List<bool> banner = new List<bool>();
         Dictionary<string, Action<bool>> listeners = new Dictionary<string, Action<bool>> { { "test", banner.Add } };
         heyZap.Init(ref listeners);
+        Play.Seconds(3f);
         int available = 0;
         heyZap.OnInterstitialAvailable = () => available++;
 

@@ -146,8 +146,11 @@ public class OutcomeTests
         Kill(Play.Player);
         Play.Click("ContinueMenu", "DownNo");
         Assert.Equal(Places.Count - 1, Places.Single(x => x.Snake is PlayerSnake).Place);
+        Play.Log();
         Play.Click("Restart", "Down");
         Play.Frames(2);
+        Assert.Single(Object.FindObjectsOfType<AdsMediationManager>());
+        Assert.DoesNotContain("AdsMediation Initialization", Play.Log());
         Assert.Equal(0, PlayerPrefs.GetInt("MKCoinManager.CoinCount"));
         Assert.Equal("1", Play.Find<LevelProgress>().Left.LevelText.text);
 
@@ -165,7 +168,8 @@ public class OutcomeTests
     [Fact]
     public void ALastBallLostOffersAContinueWhoseRewardVideoGivesThreeBallsAndImmunityOnce()
     {
-        PlayerSnake player = StartAndDie();
+        // Past Heyzap's load time, so that its video is ready.
+        PlayerSnake player = StartAndDie(i_Frames: 200);
         ContinueMenu menu = Play.Find<ContinueMenu>();
         Assert.True(menu.Root.activeSelf);
         Assert.Equal(0f, Time.timeScale);

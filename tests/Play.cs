@@ -6,8 +6,8 @@ using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// Starts the game as a new run of the host would: a clear engine, the host's scene 0 loaded and one
-/// frame run; and the calls the host makes (frames, input, clicks), with the log captured.
+/// Starts the game as a new run of the host would: a clear engine, then the host's own launch; and
+/// the calls the host makes (frames, input, clicks), with the log captured.
 /// </summary>
 public static class Play
 {
@@ -21,9 +21,7 @@ public static class Play
         NewApp(i_IsEditor);
         PlayerPrefs.SetInt("LevelData.Level", i_Level);
         Random.InitState(7);
-        Engine.RegisterScene(0, Scene.Build);
-        Engine.LoadScene(0);
-        Engine.Step();
+        Program.Launch();
         if (i_IsEmpty)
         {
             GridSpawner grid = Object.FindObjectOfType<GridSpawner>();

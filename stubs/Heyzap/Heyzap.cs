@@ -1,6 +1,7 @@
-// Stand-in for the Heyzap ads SDK (an ad network that can't be had here): plain fill, callbacks at
-// once. After Start an interstitial is available; Fetch makes an ad available; Show reports "show"
-// to the display listener and the network callback, then a rewarded video reports
+// Stand-in for the Heyzap ads SDK (an ad network that can't be had here): plain fill. A fetch (the
+// interstitial one that Start makes, and each Fetch) loads for k_LoadTime seconds of the engine's
+// time, then makes the ad available and tells its display listener "available". Show reports "show"
+// to the display listener and the network callback at once, then a rewarded video reports
 // "incentivized_result_complete" and needs a new Fetch; a shown banner reports "loaded".
 namespace Heyzap
 {
@@ -53,6 +54,8 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string i_State, string i_Tag);
 
+        const float k_LoadTime = 3f;
+
         internal static bool s_IsAvailable;
         internal static AdDisplayListener s_Listener;
 
@@ -63,8 +66,11 @@ namespace Heyzap
 
         public static void Fetch()
         {
-            s_IsAvailable = true;
-            s_Listener?.Invoke("available", string.Empty);
+            UnityEngine.Engine.After(k_LoadTime, () =>
+            {
+                s_IsAvailable = true;
+                s_Listener?.Invoke("available", string.Empty);
+            });
         }
 
         public static bool IsAvailable()

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static readonly List<InvokeData> s_Invokes = new List<InvokeData>();
-        internal static readonly List<Action> s_NextFrameActions = new List<Action>();
+        internal static readonly List<(float Time, Action Action)> s_TimedActions = new List<(float, Action)>();
         internal static bool s_IsAtEndOfFrame;
         static readonly Dictionary<int, Action> s_SceneBuilders = new Dictionary<int, Action>();
         static readonly HashSet<(Collider, Collider)> s_Contacts = new HashSet<(Collider, Collider)>();
@@ -174,12 +174,22 @@ namespace UnityEngine
                     }
                 }
             }
-            Action[] actions = s_NextFrameActions.ToArray();
-            s_NextFrameActions.Clear();
-            foreach (Action action in actions)
+            foreach ((float Time, Action Action) timed in s_TimedActions.ToArray())
             {
-                action();
+                if (timed.Time <= Time.realtimeSinceStartup)
+                {
+                    s_TimedActions.Remove(timed);
+                    timed.Action();
+                }
             }
+        }
+
+        /// <summary>
+        /// Runs i_Action in the first frame at least i_Seconds of real time from now (the next frame at 0).
+        /// </summary>
+        internal static void After(float i_Seconds, Action i_Action)
+        {
+            s_TimedActions.Add((Time.realtimeSinceStartup + i_Seconds, i_Action));
         }
 
         internal static void Register(Component i_Component)
@@ -334,7 +344,7 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
-            s_NextFrameActions.Clear();
+            s_TimedActions.Clear();
             s_SceneBuilders.Clear();
             s_Contacts.Clear();
             s_Exceptions.Clear();

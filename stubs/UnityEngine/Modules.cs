@@ -113,7 +113,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string i_PlacementId, ShowOptions i_Options)
         {
-            Engine.s_NextFrameActions.Add(() => i_Options.resultCallback?.Invoke(ShowResult.Finished));
+            Engine.After(0f, () => i_Options.resultCallback?.Invoke(ShowResult.Finished));
         }
 
         internal static void Reset()
