@@ -23,9 +23,9 @@ public class EnemySnake : Snake
     
     protected override void start()
     {
+        Name = GameConfiguration.Instance.Names.GetNewName();
         base.start();
         m_Enemies = new List<EnemyBox>();
-        Name = GameConfiguration.Instance.Names.GetNewName();
         VelocityZ.Kof = GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.VelocityZKof;
     }
 

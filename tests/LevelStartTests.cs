@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,9 @@ public class LevelStartTests
         Assert.True(Play.Find<GridSpawner>().transform.childCount > 0);
         Assert.True(Play.Find<DistanceSpawner>().transform.childCount > 0);
         Assert.InRange(Object.FindObjectsOfType<EnemySnake>().Length, 2, 4);
+        // Each row of the place table names its snake from the start.
+        Assert.Equal(Object.FindObjectsOfType<Snake>().Select(x => x.Name).OrderBy(x => x),
+            Play.Find<PlaceTable>().GetComponentsInChildren<SnakePlaceInfo>().Select(x => x.Name.text).OrderBy(x => x));
         Assert.Contains(Object.FindObjectsOfType<AudioSource>(), x => x.isPlaying && x.clip.name == "Game");
         Assert.True(Play.Find<MainMenu>().Root.activeSelf);
         LevelProgress progress = Play.Find<LevelProgress>();
