@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static readonly List<InvokeData> s_Invokes = new List<InvokeData>();
-        internal static readonly List<(float Time, Action Action)> s_TimedActions = new List<(float, Action)>();
+        static readonly List<(float Time, Action Action)> s_TimedActions = new List<(float, Action)>();
         internal static bool s_IsAtEndOfFrame;
         static readonly Dictionary<int, Action> s_SceneBuilders = new Dictionary<int, Action>();
         static readonly HashSet<(Collider, Collider)> s_Contacts = new HashSet<(Collider, Collider)>();
