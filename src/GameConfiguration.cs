@@ -48,14 +48,14 @@ public class GameConfiguration : ScriptableObject
         {
             // With CellSize.x 2 and RowCellCount 3 the offset is (6-2)*0.5 = 2, so ids 0, 1, 2 map
             // to x -2, 0, 2.
-            return i_Id*CellSize.x - (RowCellCount*2-CellSize.x)*0.5f;
+            return i_Id*CellSize.x - (RowCellCount*CellSize.x-CellSize.x)*0.5f;
         }
 
         public float GetPosX(int i_Id, float i_Width)
         {
             // Random jitter keeps an object of width i_Width inside its cell: with a cell of 2 and
             // a width of 1.2 the shift is within ±0.4.
-            return i_Id*CellSize.x - (RowCellCount*2-CellSize.x)*0.5f + Random.Range( -CellSize.x * 0.5f + i_Width * 0.5f, CellSize.x * 0.5f - i_Width * 0.5f);
+            return i_Id*CellSize.x - (RowCellCount*CellSize.x-CellSize.x)*0.5f + Random.Range( -CellSize.x * 0.5f + i_Width * 0.5f, CellSize.x * 0.5f - i_Width * 0.5f);
         }
     }
     

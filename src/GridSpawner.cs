@@ -137,6 +137,7 @@ public class GridSpawner : MonoBehaviour
             m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[posting]);
             Instantiate(SpeedArrowPrefab, new Vector3(m_SpawnPosition.x, SpeedArrowPrefab.transform.position.y, m_SpawnPosition.z), Quaternion.identity, transform);
              m_LastArrowPosZ = m_SpawnPosition.z;
+            m_CellsHelper.RemoveAt(posting);
         }
     }
 

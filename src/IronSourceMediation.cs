@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-public class IronSourceMediation
+public class IronSourceMediation : MonoBehaviour
 {
     public const string IronSourceAndroidID = "YOUR_IRONSOURCE_APP_KEY";
     public IronSourceBanner Banner;

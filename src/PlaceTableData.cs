@@ -218,7 +218,7 @@ public class PlaceTableData
                 i_Place = it_PlaceInfoData.DiePlace;
             }
         }
-        i_Place = 1;
+        i_Place++;
         if (i_PlaceInfoData != null)
         {
             i_PlaceInfoData.DiePlace = i_Place;

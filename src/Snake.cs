@@ -119,6 +119,8 @@ public class Snake : MonoBehaviour
             Boost = new BoostData();
 
             Boost.BoostKof = 1;
+            // No boost yet, so nothing to ease back from.
+            m_BoostOffTimeNow = k_BoostOffTime;
         }
 
         public void InitNewBoost()
@@ -143,7 +145,8 @@ public class Snake : MonoBehaviour
                     m_BoostOffTimeNow += Time.deltaTime;
                     Boost.BoostKof = Mathf.Lerp(GameConfiguration.Instance.SpeedArrow.Boost, 1, m_BoostOffTimeNow / k_BoostOffTime);
 
-                    if (m_BoostOffTimeNow < k_BoostOffTime)
+                    // Once, on the first frame of the ease-back.
+                    if (m_BoostOffTimeNow <= Time.deltaTime)
                     {
                         Snake.BoostStopListeners(m_Snake);
                     }
@@ -477,7 +480,10 @@ public class Snake : MonoBehaviour
             }
 
             RemoveBall(0);
-            enemyBox.Hit();
+            if (enemyBox != null)
+            {
+                enemyBox.Hit();
+            }
             ballCountUpdated();
         }
     }
@@ -573,7 +579,7 @@ public class Snake : MonoBehaviour
         {
             if (placeInfo.Snake.gameObject.GetInstanceID() == gameObject.GetInstanceID())
             {
-                Text.Place.text = string.Format("{0}th", placeInfo.Place + 1);
+                Text.Place.text = string.Format("{0}{1}", placeInfo.Place + 1, placeInfo.Place < 3 ? new[] { "st", "nd", "rd" }[placeInfo.Place] : "th");
                 break;
             }
         }

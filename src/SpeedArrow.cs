@@ -20,6 +20,12 @@ public class SpeedArrow : MonoBehaviour
         Init();
     }
 
+    void OnDestroy()
+    {
+        // The copy made in Init belongs to this arrow alone.
+        Destroy(m_Mesh);
+    }
+
     void Update()
     {
         for (int i = 0; i < m_UVs.Length; i++)

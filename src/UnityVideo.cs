@@ -97,7 +97,7 @@ public class UnityVideo
     {
         bool result = false;
         // Needs both a completed initialization and a ready ad.
-        result = Advertisement.isInitialized && Advertisement.IsReady();
+        result = Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
         return result;
     }
 }

@@ -252,7 +252,7 @@ public class LorvaTorTests
     public void IronSourceMediationLoadsTheBannerShowsTheInterstitialAndRewardsTheVideo()
     {
         Play.NewApp();
-        IronSourceMediation ironSource = new IronSourceMediation();
+        IronSourceMediation ironSource = new GameObject("IronSource").AddComponent<IronSourceMediation>();
         ironSource.Init();
         Play.Log();
 

@@ -81,7 +81,7 @@ public class OutcomeTests
         Play.Drag(540f, 0f);
         Play.Frames(200);
 
-        Assert.Equal("1th", Play.Player.Text.Place.text);
+        Assert.Equal("1st", Play.Player.Text.Place.text);
         List<int> prizes = GameConfiguration.Instance.PlaceData.Prizes;
         SnakePlaceInfo[] rows = Play.Find<PlaceTable>().GetComponentsInChildren<SnakePlaceInfo>();
         Assert.Equal(count, rows.Length);
@@ -91,7 +91,7 @@ public class OutcomeTests
             SnakePlaceInfo row = rows.Single(x => x.Name.text == info.Snake.Name);
             Assert.Equal(byZ.IndexOf(info.Snake), info.Place);
             Assert.Equal((info.Place + 1).ToString(), row.Place.text);
-            Assert.Equal((info.Place + 1) + "th", info.Snake.Text.Place.text);
+            Assert.Equal(new[] { "1st", "2nd", "3rd", "4th" }[info.Place], info.Snake.Text.Place.text);
             Assert.Equal(info.Place < prizes.Count, row.Prize.Root.activeSelf);
             Assert.Equal(info.Place < prizes.Count ? "+" + prizes[info.Place] : string.Empty, row.Prize.Root.activeSelf ? row.Prize.Prize.text : string.Empty);
             Assert.Equal(info.Snake is PlayerSnake, row.BackgroundActive.activeSelf);
@@ -259,6 +259,7 @@ public class OutcomeTests
             Assert.Equal(Places.Count - 1, Places.Single(x => x.Snake == snakes[1]).Place);
             Assert.Equal(1, Places.Single(x => x.Snake == snakes[0]).Place);
             Kill(snakes[0]);
+            Assert.Equal(new[] { 1, 2 }, new[] { snakes[1], snakes[0] }.Select(s => Places.Single(x => x.Snake == s).DiePlace));
             Play.Frames(40);
             Assert.Equal(2, updates);
             Assert.Equal(Places.Count - 2, Places.Single(x => x.Snake == snakes[1]).Place);

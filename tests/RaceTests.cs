@@ -61,7 +61,7 @@ public class RaceTests
         {
             Assert.True(snakes[i].transform.position.z > z[i] + 7f);
         }
-        Assert.Equal(Enumerable.Range(1, snakes.Length).Select(x => x + "th"), snakes.Select(x => x.Text.Place.text).OrderBy(x => x));
+        Assert.Equal(new[] { "1st", "2nd", "3rd", "4th" }, snakes.Select(x => x.Text.Place.text).OrderBy(x => x));
         Assert.Empty(Engine.s_Exceptions);
     }
 
@@ -120,10 +120,11 @@ public class RaceTests
         Assert.False(box.gameObject.activeSelf);
         Assert.Contains("[audio] EnemyDie", Play.Log());
 
-        for (int i = 1; i <= 3; i++)
-        {
-            Box(3f * i);
-        }
+        // An obstacle with no EnemyBox takes every head ball that reaches it.
+        GameObject wall = new GameObject("Wall");
+        wall.tag = "Enemy";
+        wall.AddComponent<BoxCollider>();
+        wall.transform.position = Play.Ahead(3f);
         Play.Seconds(3f);
         Assert.Equal(0, player.BallCount);
         // Death waits for the continue offer to time out.
@@ -136,6 +137,9 @@ public class RaceTests
     [Fact]
     public void ASpeedArrowBoostsThePlayerAndZoomsTheCameraThenBothEaseBack()
     {
+        int stops = 0;
+        Snake.BoostStopListener count = x => stops += x is PlayerSnake ? 1 : 0;
+        Snake.BoostStopListeners += count;
         StartEmptyGame();
         PlayerSnake player = Play.Player;
         Camera camera = Camera.main;
@@ -145,6 +149,8 @@ public class RaceTests
 
         EnemySnake enemy = Play.Spawn(Grid.EnemySnakeSpawn.EnemyPrefab, new Vector3(4f, 0.5f, Play.Ahead(0f).z)).GetComponent<EnemySnake>();
         Play.Frames(1);
+        // No boost at the start.
+        Assert.Equal(1f, player.VelocityZ.Boost.BoostKof);
         Play.Spawn(Grid.SpeedArrowPrefab, enemy.SnakeBalls[0].transform.position + new Vector3(0f, 0f, 0.5f));
         Play.Frames(10);
         Assert.Equal(1.6f, enemy.VelocityZ.Boost.BoostKof);
@@ -172,6 +178,8 @@ public class RaceTests
         Assert.Equal(60f, camera.fieldOfView, 3);
         Assert.Equal(rate, lines.emission.rateOverTime.constant);
         Assert.Equal(speed, lines.main.startSpeed.constantMax);
+        Snake.BoostStopListeners -= count;
+        Assert.Equal(1, stops);
         Assert.Empty(Engine.s_Exceptions);
     }
 

@@ -106,7 +106,7 @@ namespace UnityEngine.Advertisements
             isInitialized = true;
         }
 
-        public static bool IsReady()
+        public static bool IsReady(string i_PlacementId)
         {
             return isInitialized;
         }
