@@ -11,7 +11,12 @@ public class IronSourceMediation : MonoBehaviour
 
     public string Name { get { return "IronSourceRewardVideo"; } }
 
-    public void Init()
+    void Awake()
+    {
+        Init();
+    }
+
+    void Init()
     {
         IronSourceConfig.Instance.setClientSideCallbacks(true);
         //Valid option for Debug

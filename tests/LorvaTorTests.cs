@@ -253,7 +253,6 @@ public class LorvaTorTests
     {
         Play.NewApp();
         IronSourceMediation ironSource = new GameObject("IronSource").AddComponent<IronSourceMediation>();
-        ironSource.Init();
         Play.Log();
 
         ironSource.RequestBanner();
