@@ -7,7 +7,7 @@ public class ButtonClaim : ButtonBase
     public override void Down()
     {
         base.Down();
-        System.Collections.Generic.List<PlaceTableData.PlaceInfoData> placeInfos = GameConfiguration.Instance.PlaceTableData.PlaceInfos;
+        List<PlaceTableData.PlaceInfoData> placeInfos = GameConfiguration.Instance.PlaceTableData.PlaceInfos;
         PlaceTableData.PlaceInfoData playerSnakePlace = null;
         foreach ( PlaceTableData.PlaceInfoData placeInfoData in placeInfos )
         {

@@ -38,7 +38,7 @@ public class GameOverMenu : CanvasBase
         }
     }
 
-    void updatedTable( System.Collections.Generic.List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
+    void updatedTable( List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
     {
         if(i_PlaceInfos != null)
         {

@@ -187,7 +187,7 @@ public class MKAudioManager : MKSingletonMB<MKAudioManager>
 
         setDontDestroyOnLoad();
 
-        m_AudioManagerSetting = (MKAudioManagerSetting)MKAudioManagerSetting.Instance;
+        m_AudioManagerSetting = MKAudioManagerSetting.Instance;
 
         m_SoundPlayDatas = new List<SoundPlayData>();
         foreach (MKAudioManagerSetting.SoundData i_SoundData in m_AudioManagerSetting.Sounds)

@@ -19,7 +19,7 @@ public class MeshColor : MonoBehaviour
             meshFilter.sharedMesh = Instantiate(meshFilter.sharedMesh);
             m_InitNewMesh = false;
         }
-        Mesh mesh = meshFilter.sharedMesh as Mesh;
+        Mesh mesh = meshFilter.sharedMesh;
         Color[] newColors = mesh.colors;
         if (newColors.Length != mesh.vertexCount)
         {

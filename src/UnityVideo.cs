@@ -95,9 +95,7 @@ public class UnityVideo
 
     public bool IsRewardVideoAvailable()
     {
-        bool result = false;
         // Needs both a completed initialization and a ready ad.
-        result = Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
-        return result;
+        return Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
     }
 }

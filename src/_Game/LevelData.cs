@@ -156,7 +156,7 @@ namespace _Game
             m_DifficultCurrent.RowEmptyBegin = new MKRangeValue();
             m_DifficultCurrent.RowEmptyFinish = new MKRangeValue();
             // Процентный коэфициент, который определяет нужность информации.
-            float i_KofLevel = (float)(Level - i_DifficultDataA.LevelId) / (float)(i_DifficultDataB.LevelId - i_DifficultDataA.LevelId);
+            float i_KofLevel = (float)(Level - i_DifficultDataA.LevelId) / (i_DifficultDataB.LevelId - i_DifficultDataA.LevelId);
             m_DifficultCurrent.Distance = Mathf.Lerp(i_DifficultDataA.Distance, i_DifficultDataB.Distance, i_KofLevel);
             m_DifficultCurrent.Velocity.Min = Mathf.Lerp(i_DifficultDataA.Velocity.Min, i_DifficultDataB.Velocity.Min, i_KofLevel);
             m_DifficultCurrent.Velocity.Max = Mathf.Lerp(i_DifficultDataA.Velocity.Max, i_DifficultDataB.Velocity.Max, i_KofLevel);
