@@ -3,7 +3,7 @@ using UnityEngine.Serialization;
 
 public class BallCollectable : MonoBehaviour
 {
-    public static event BallPickupListener BallPickupListeners = delegate(BallCollectable a, Collider b) {};
+    public static event BallPickupListener BallPickupListeners = delegate(BallCollectable i_BallCollectable, Collider i_Collider) {};
 
     public delegate void BallPickupListener(BallCollectable i_BallCollectable, Collider i_Collider);
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MKCoinManager
 {
     public delegate void CoinPickUpListener(int i_CoinCount, int i_CoinAdd);
-    public event CoinPickUpListener CoinPickUpListeners = (int a, int b) => { };
+    public event CoinPickUpListener CoinPickUpListeners = (int i_CoinCount, int i_CoinAdd) => { };
 
     const string k_PlayerPrefKeyCoinCount = "MKCoinManager.CoinCount";
     static MKCoinManager s_Instance;

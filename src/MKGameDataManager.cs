@@ -4,7 +4,7 @@ using UnityEngine;
 public class MKGameDataManager
 {
     public delegate void GameOverListener(bool i_IsGameWin);
-    public event GameOverListener GameOverListeners = (bool a) => { };
+    public event GameOverListener GameOverListeners = (bool i_IsGameWin) => { };
 
     public delegate void GameStartListener();
     public event GameStartListener GameStartListeners = () => { };
@@ -44,8 +44,7 @@ public class MKGameDataManager
         {
             if (PlayerPrefs.HasKey(k_LastSessionTimeFinish))
             {
-                long temp = Convert.ToInt64(PlayerPrefs.GetString(k_LastSessionTimeFinish));
-                return DateTime.FromBinary(temp);
+                return DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(k_LastSessionTimeFinish)));
             }
             else
             {

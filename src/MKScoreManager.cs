@@ -3,10 +3,10 @@ using UnityEngine;
 public class MKScoreManager
 {
     public delegate void SetScoreListener(int i_Score);
-    public event SetScoreListener SetScoreListeners = (int a) => { };
+    public event SetScoreListener SetScoreListeners = (int i_Score) => { };
 
     public delegate void SetBestScoreListener(int i_BestScore);
-    public event SetBestScoreListener SetBestScoreListeners = (int a) => { };
+    public event SetBestScoreListener SetBestScoreListeners = (int i_BestScore) => { };
 
     const string k_PlayerPrefKeyBestScore = "MKScoreManager.bestScore";
     static MKScoreManager s_Instance;

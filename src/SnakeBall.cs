@@ -3,13 +3,13 @@ using UnityEngine;
 public class SnakeBall : MonoBehaviour
 {
     public delegate void SnakeBallHitListener(SnakeBall i_SnakeBall, Collider i_Collider);
-    public static event SnakeBallHitListener SnakeBallHitListeners = (SnakeBall a, Collider b) => { };
+    public static event SnakeBallHitListener SnakeBallHitListeners = (SnakeBall i_SnakeBall, Collider i_Collider) => { };
 
     public delegate void SnakeBallFinishListener(SnakeBall i_SnakeBall);
-    public static event SnakeBallFinishListener SnakeBallFinishListeners = (SnakeBall a) => { };
+    public static event SnakeBallFinishListener SnakeBallFinishListeners = (SnakeBall i_SnakeBall) => { };
 
     public delegate void SnakeHitSnakeListener(SnakeBall i_SnakeBallA, SnakeBall i_SnakeBallB);
-    public static event SnakeHitSnakeListener SnakeHitSnakeListeners = (SnakeBall a, SnakeBall b) => { };
+    public static event SnakeHitSnakeListener SnakeHitSnakeListeners = (SnakeBall i_SnakeBallA, SnakeBall i_SnakeBallB) => { };
 
     public ParticleSystem DestroyParticle;
 

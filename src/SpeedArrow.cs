@@ -5,7 +5,7 @@ public class SpeedArrow : MonoBehaviour
     /// <summary>
     /// The empty default delegate lets the event be raised without a null check.
     /// </summary>
-    public static event SpeedActivateListener SpeedActivateListeners = delegate(SpeedArrow a, Collider b) {};
+    public static event SpeedActivateListener SpeedActivateListeners = delegate(SpeedArrow i_SpeedArrow, Collider i_Collider) {};
     public delegate void SpeedActivateListener(SpeedArrow i_SpeedArrow, Collider i_Collider);
 
     public float AnimationSpeed;

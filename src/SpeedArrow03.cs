@@ -11,7 +11,7 @@ public class SpeedArrow03 : MonoBehaviour
     public List<MeshColor> MeshColors;
     public AnimationData Animation;
 
-    public static event SpeedActivateListener SpeedActivateListeners = delegate(SpeedArrow a, Collider b) {};
+    public static event SpeedActivateListener SpeedActivateListeners = delegate(SpeedArrow i_SpeedArrow, Collider i_Collider) {};
     public delegate void SpeedActivateListener(SpeedArrow i_SpeedArrow, Collider i_Collider);
     
     private int m_MeshActiveIndex;
