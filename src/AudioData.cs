@@ -14,10 +14,10 @@ public class AudioData
     /// <summary>
     /// Получить громкость.
     /// </summary>
-    /// <param name="m_Position">Позиция объекта.</param>
+    /// <param name="i_Position">Позиция объекта.</param>
     /// <returns>Громкость.</returns>
-    public float GetVolume(Vector3 m_Position)
+    public float GetVolume(Vector3 i_Position)
     {
-        return Mathf.Lerp(1f, 0f, (m_Position.z - PlayerSnake.PlayerPosition.z - Volume.Min) / (Volume.Max - Volume.Min));
+        return Mathf.Lerp(1f, 0f, (i_Position.z - PlayerSnake.PlayerPosition.z - Volume.Min) / (Volume.Max - Volume.Min));
     }
 }

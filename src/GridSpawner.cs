@@ -42,7 +42,7 @@ public class GridSpawner : MonoBehaviour
         for(int i = 0; i < snakeEnemyCount; ++i)
         {
             Instantiate(EnemySnakeSpawn.EnemyPrefab, 
-                        new Vector3(position.x, position.y, Mathf.Lerp(position.z, targetPosZ, snakeEnemyCount > 1 ? (float)i / (float)(snakeEnemyCount - 1) : 0f)), 
+                        new Vector3(position.x, position.y, Mathf.Lerp(position.z, targetPosZ, snakeEnemyCount > 1 ? (float)i / (snakeEnemyCount - 1) : 0f)), 
                         Quaternion.identity,
                         EnemySnakeSpawn.Parent);
         }
@@ -108,10 +108,10 @@ public class GridSpawner : MonoBehaviour
     {
         if (m_CellsHelper.Count > 0)
         {
-            int posting = UnityEngine.Random.Range(0, m_CellsHelper.Count);
-            m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[posting]);
+            int cellIndex = UnityEngine.Random.Range(0, m_CellsHelper.Count);
+            m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[cellIndex]);
             Instantiate(BallPrefab, new Vector3(m_SpawnPosition.x, BallPrefab.transform.position.y, m_SpawnPosition.z), Quaternion.identity, transform);
-            m_CellsHelper.RemoveAt(posting);
+            m_CellsHelper.RemoveAt(cellIndex);
         }
     }
 
@@ -119,12 +119,12 @@ public class GridSpawner : MonoBehaviour
     {
         if (m_CellsHelper.Count > 0)
         {
-            int posting = UnityEngine.Random.Range(0, m_CellsHelper.Count);
-            m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[posting]);
-            GameObject gameObject = Instantiate(EnemySpawn.EnemyPrefab, m_SpawnPosition, Quaternion.identity, transform);
-            EnemyBox enemyBox = gameObject.GetComponent<EnemyBox>();
-            enemyBox.Init(EnemyBox.HelthType.RANDOM, m_CellsHelper[posting]);
-            m_CellsHelper.RemoveAt(posting);
+            int cellIndex = UnityEngine.Random.Range(0, m_CellsHelper.Count);
+            m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[cellIndex]);
+            GameObject enemyObject = Instantiate(EnemySpawn.EnemyPrefab, m_SpawnPosition, Quaternion.identity, transform);
+            EnemyBox enemyBox = enemyObject.GetComponent<EnemyBox>();
+            enemyBox.Init(EnemyBox.HelthType.RANDOM, m_CellsHelper[cellIndex]);
+            m_CellsHelper.RemoveAt(cellIndex);
         }
     }
 
@@ -133,11 +133,11 @@ public class GridSpawner : MonoBehaviour
         if (m_CellsHelper.Count > 0
             && Mathf.Abs(m_LastArrowPosZ - m_SpawnPosition.z) > GameConfiguration.Instance.Grid.CellSize.y * 1.25f)
         {
-            int posting = UnityEngine.Random.Range(0, m_CellsHelper.Count);
-            m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[posting]);
+            int cellIndex = UnityEngine.Random.Range(0, m_CellsHelper.Count);
+            m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[cellIndex]);
             Instantiate(SpeedArrowPrefab, new Vector3(m_SpawnPosition.x, SpeedArrowPrefab.transform.position.y, m_SpawnPosition.z), Quaternion.identity, transform);
              m_LastArrowPosZ = m_SpawnPosition.z;
-            m_CellsHelper.RemoveAt(posting);
+            m_CellsHelper.RemoveAt(cellIndex);
         }
     }
 

@@ -21,7 +21,7 @@ public class PlaceTable : MonoBehaviour
         PlaceTableData.UpdatedListeners -= updatedTable;
     }
 
-    private void updateDraw(System.Collections.Generic.List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
+    private void updateDraw(List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
     {
         transform.RemoveAllChild();
         float height = i_PlaceInfos.Count * IndentItemBetween + IndentBegin + IndentEnd;
@@ -29,10 +29,10 @@ public class PlaceTable : MonoBehaviour
         Vector2 playerSnakeInfoPosition = new Vector2();
         foreach (PlaceTableData.PlaceInfoData placeInfo in i_PlaceInfos)
         {
-            GameObject gameObject =  GameObject.Instantiate(ItemInfoPrefab, transform);
-            gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, - placeInfo.Place * IndentItemBetween - IndentBegin);
+            GameObject itemObject =  GameObject.Instantiate(ItemInfoPrefab, transform);
+            itemObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, - placeInfo.Place * IndentItemBetween - IndentBegin);
 
-            SnakePlaceInfo snakePlaceInfo = gameObject.GetComponent<SnakePlaceInfo>();
+            SnakePlaceInfo snakePlaceInfo = itemObject.GetComponent<SnakePlaceInfo>();
             snakePlaceInfo.Name.text = placeInfo.Snake.Name;
             snakePlaceInfo.Place.text = string.Empty + ( placeInfo.Place + 1);
             if (placeInfo.Place < GameConfiguration.Instance.PlaceData.Prizes.Count)
@@ -47,7 +47,7 @@ public class PlaceTable : MonoBehaviour
             snakePlaceInfo.BackgroundActive.SetActive(placeInfo.Snake.TypeSnake == Snake.SnakeType.Player);
             if(placeInfo.Snake.TypeSnake == Snake.SnakeType.Player)
             {
-                playerSnakeInfoPosition = gameObject.GetComponent<RectTransform>().anchoredPosition;
+                playerSnakeInfoPosition = itemObject.GetComponent<RectTransform>().anchoredPosition;
                 playerSnakeInfoPosition.y -= IndentItemBetween;
             }
         }
@@ -63,7 +63,7 @@ public class PlaceTable : MonoBehaviour
         GetComponent<RectTransform>().anchoredPosition = new Vector2(0, playerSnakeInfoPosition.y);
     }
 
-    void updatedTable(System.Collections.Generic.List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
+    void updatedTable(List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
     {
         updateDraw(i_PlaceInfos);
     }

@@ -240,11 +240,11 @@ public class Snake : MonoBehaviour
 
     protected virtual void start()
     {
-        GameObject divorce = new GameObject(name);
-        divorce.transform.parent = transform.parent;
-        divorce.transform.position = transform.position;
+        GameObject snakeRoot = new GameObject(name);
+        snakeRoot.transform.parent = transform.parent;
+        snakeRoot.transform.position = transform.position;
 
-        transform.parent = divorce.transform;
+        transform.parent = snakeRoot.transform;
 
         m_ImmunityData = new ImmunityData(this);
         foreach(var ball in SnakeBalls)
@@ -353,17 +353,17 @@ public class Snake : MonoBehaviour
             SnakeBalls.RemoveAt(i_Index);
             if (SnakeBalls.Count > 0)
             {
-                var index = GameConfiguration.Instance.Snake.BallMoveEatTime;
+                var moveTime = GameConfiguration.Instance.Snake.BallMoveEatTime;
 
                 if(i_Index == 0)
                 {
                     SnakeBalls[0].IsFirstBall = true;
-                    index = GameConfiguration.Instance.Snake.BallDeltaZPos / VelocityNow;
+                    moveTime = GameConfiguration.Instance.Snake.BallDeltaZPos / VelocityNow;
                 }
 
                 for (int i = i_Index; i < SnakeBalls.Count; i++)
                 {
-                    SnakeBalls[i].SetIndex(i, index);
+                    SnakeBalls[i].SetIndex(i, moveTime);
                 }
 
                 m_SnakeTrail.transform.parent = SnakeBalls[SnakeBalls.Count - 1].transform;
@@ -460,7 +460,7 @@ public class Snake : MonoBehaviour
                 return;
             }
 
-            var enemyBox = i_Collider.gameObject.gameObject.GetComponent<EnemyBox>();
+            var enemyBox = i_Collider.gameObject.GetComponent<EnemyBox>();
             if (enemyBox != null)
             {
                 if (enemyBox.ColorIndex == ColorIndex)
